@@ -781,6 +781,7 @@ public class GridDots : MonoBehaviour
     /// </summary>
     void SaveCurrentValues()
     {
+        currentPosX = currentPosY = currentType = currentRow = currentCol = starStatus = "";
         for (int i = 0; i < dots.Count; i++)
         {
             SaveCurrentPosX(dots[i].transform.localPosition.x);
