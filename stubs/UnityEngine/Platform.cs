@@ -98,8 +98,7 @@ namespace UnityEngine
         /// <summary>Nothing is rendered, so the pixels read are blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            using (SKCanvas canvas = new SKCanvas(bitmap))
-                canvas.DrawRect(destX, destY, source.width, source.height, new SKPaint { Color = SKColors.Black });
+            bitmap.Erase(SKColors.Black);
         }
 
         public void Apply()
