@@ -60,8 +60,11 @@ namespace UnityEngine
         public static T FindObjectOfType<T>()
         {
             foreach (GameObject g in Engine.objects)
-                if (g.activeInHierarchy && g.GetComponent<T>() != null)
-                    return g.GetComponent<T>();
+            {
+                T c = g.GetComponent<T>();
+                if (g.activeInHierarchy && c != null)
+                    return c;
+            }
             return default(T);
         }
     }
@@ -106,22 +109,24 @@ namespace UnityEngine
         internal void Propagate(bool active)
         {
             foreach (Component c in components.ToArray())
-            {
-                if (!(c is Behaviour b))
-                    continue;
-                if (active && !b.awoken)
-                {
-                    b.awoken = true;
-                    Engine.Call(b, "Awake");
-                }
-                if (b.isEnabled && b.awoken)
-                    Engine.Call(b, active ? "OnEnable" : "OnDisable");
-                if (!active)
-                    Engine.routines.RemoveAll(r => r.owner == b);
-            }
+                if (c is Behaviour b)
+                    Switch(b, active);
             foreach (Transform child in transform)
                 if (child.gameObject.activeSelf)
                     child.gameObject.Propagate(active);
+        }
+
+        static void Switch(Behaviour b, bool active)
+        {
+            if (active && !b.awoken)
+            {
+                b.awoken = true;
+                Engine.Call(b, "Awake");
+            }
+            if (b.isEnabled && b.awoken)
+                Engine.Call(b, active ? "OnEnable" : "OnDisable");
+            if (!active)
+                Engine.routines.RemoveAll(r => r.owner == b);
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -129,11 +134,7 @@ namespace UnityEngine
             T c = new T { gameObject = this };
             components.Add(c);
             if (activeInHierarchy && c is Behaviour b)
-            {
-                b.awoken = true;
-                Engine.Call(b, "Awake");
-                Engine.Call(b, "OnEnable");
-            }
+                Switch(b, true);
             return c;
         }
 
