@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +46,10 @@ public class GridDots : MonoBehaviour
         UIManager.undoSelected += GetAllUndo;
         UIManager.continueSelected += ContinueLastSaved;
         UIManager.restartSelected += RestartNewGame;
+        // Delegates run in the order they were added, so SaveValues snapshots the board before
+        // JoinForBiggerDot changes it.
+        DotTouchIO.SelectionEnded += SaveValues;
+        DotTouchIO.SelectionEnded += JoinForBiggerDot;
 
         // "GameStarted" missing means a first run, so a fresh board is spawned and nothing is
         // parsed from PlayerPrefs.
@@ -101,8 +106,7 @@ public class GridDots : MonoBehaviour
     public delegate void OnFirstTimePlay();
     public static event OnFirstTimePlay startTut;
     /// <summary>
-    /// The static instance and the SelectionEnded handlers are set here, before OnEnable runs for
-    /// this object.
+    /// The static instance is set here, before OnEnable runs for this object.
     /// </summary>
     private void Awake()
     {
@@ -111,10 +115,6 @@ public class GridDots : MonoBehaviour
         powerUpClass = FindObjectOfType<PowerUps>();
 
         connectionSystem = gameObject.GetComponent<ConnectionSystem>();
-        // Delegates run in the order they were added, so SaveValues snapshots the board before
-        // JoinForBiggerDot changes it.
-        DotTouchIO.SelectionEnded += SaveValues;
-        DotTouchIO.SelectionEnded += JoinForBiggerDot;
         CreateDotObjects();
     }
 
@@ -153,7 +153,7 @@ public class GridDots : MonoBehaviour
             dots[i].dotType = (DotType)(int.Parse(wordsType[i]));
             dots[i].coordinates.row = int.Parse(wordsRow[i]);
             dots[i].coordinates.column = int.Parse(wordsCol[i]);
-            dots[i].transform.localPosition = new Vector3(float.Parse(wordsPosX[i]), float.Parse(wordsPosY[i]), 0);
+            dots[i].transform.localPosition = new Vector3(float.Parse(wordsPosX[i], CultureInfo.InvariantCulture), float.Parse(wordsPosY[i], CultureInfo.InvariantCulture), 0);
             // The old star is cleared first, so a restored dot never carries two stars.
             RemoveStars(dots[i].transform);
             AssingnStarsOnUndo(bool.Parse(wordsStars[i]), dots[i]);
@@ -431,7 +431,7 @@ public class GridDots : MonoBehaviour
             undoGetter.fromDotType.Add((DotType)(int.Parse(wordsUndoType[i])));
             undoGetter.fromCol.Add(int.Parse(wordsUndoCol[i]));
             undoGetter.fromR.Add(int.Parse(wordsUndoRow[i]));
-            undoGetter.fromMovePos.Add(new Vector2(float.Parse(wordsUndoPosX[i]), float.Parse(wordsUndoPosY[i])));
+            undoGetter.fromMovePos.Add(new Vector2(float.Parse(wordsUndoPosX[i], CultureInfo.InvariantCulture), float.Parse(wordsUndoPosY[i], CultureInfo.InvariantCulture)));
             undoGetter.fromhasStars.Add(bool.Parse(wordsUndoStars[i]));
         }
     }
@@ -796,13 +796,13 @@ public class GridDots : MonoBehaviour
     public static string currentPosX, currentPosY, currentPosZ, currentType, currentRow, currentCol, starStatus;
     void SaveCurrentPosX(float x)
     {
-        currentPosX += x.ToString() + ",";
+        currentPosX += x.ToString(CultureInfo.InvariantCulture) + ",";
         PlayerPrefs.SetString("LSPX", currentPosX);
     }
 
     void SaveCurrentPosY(float y)
     {
-        currentPosY += y.ToString() + ",";
+        currentPosY += y.ToString(CultureInfo.InvariantCulture) + ",";
         PlayerPrefs.SetString("LSPY", currentPosY);
     }
 

@@ -18,6 +18,7 @@ public class ScreenShotSaver : MonoBehaviour
 
 		screenTexture.Apply();
 		byte[] byteTexture = screenTexture.EncodeToJPG();
+		Destroy(screenTexture);
 	
 		
 		// The name changes only once per second, so a second shot within the same second

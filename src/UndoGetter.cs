@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -27,8 +28,8 @@ public class UndoGetter : MonoBehaviour
         string positionX = "", positionY = "", type = "", column = "", row = "", stars = "";
         for (int i = 0; i < fromDotType.Count; i++)
         {
-            positionX += fromMovePos[i].x + ",";
-            positionY += fromMovePos[i].y + ",";
+            positionX += fromMovePos[i].x.ToString(CultureInfo.InvariantCulture) + ",";
+            positionY += fromMovePos[i].y.ToString(CultureInfo.InvariantCulture) + ",";
             type += (int)fromDotType[i] + ",";
             column += fromCol[i] + ",";
             row += fromR[i] + ",";

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -109,6 +110,8 @@ public class GameTests
     public void ThreeFourMergeIntoAnEightWhereTheDragEnded()
     {
         Play();
+        GridDots.instance.gameObject.SetActive(false);
+        GridDots.instance.gameObject.SetActive(true);
         Arrange();
         At(0, 0).dotType = DotType.Dot4;
         At(2, 0).dotType = DotType.Dot4;
@@ -174,6 +177,14 @@ public class GameTests
         Launch(false);
         Assert.Equal(board, Board());
         Assert.Equal("8", ScoreManager.scoreText.text);
+        // Quit while a dot is still moving, where the decimal separator is a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        At(2, 4).MoveToPosition(Vector2.zero, 0);
+        Engine.Run(0.1f);
+        Vector3[] places = GridDots.instance.dots.Select(d => d.transform.localPosition).ToArray();
+        Launch(false);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Assert.Equal(places, GridDots.instance.dots.Select(d => d.transform.localPosition));
     }
 
     /// <summary>No touching pair: after a tap, the board checks, blocks touch for 3 s, then asks.</summary>

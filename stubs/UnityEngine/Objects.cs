@@ -57,6 +57,12 @@ namespace UnityEngine
             Engine.destroying.Add(obj);
         }
 
+        /// <summary>A texture's pixels are freed at once.</summary>
+        public static void Destroy(Texture2D texture)
+        {
+            texture.bitmap.Dispose();
+        }
+
         public static T FindObjectOfType<T>()
         {
             foreach (GameObject g in Engine.objects)

@@ -88,7 +88,7 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        SKBitmap bitmap;
+        internal SKBitmap bitmap;
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
