@@ -155,10 +155,10 @@ public class DotsTheme : MonoBehaviour
     void AddStar(Dot dot)
     {
         dot.hasStars = true;
-        var instance = Instantiate(stars);
+        var star = Instantiate(stars);
         // Passing false keeps the star's local transform, so the offset below is measured in the
         // dot's own space.
-        instance.transform.SetParent(dot.transform, false);
-        instance.transform.localPosition = new Vector3(0, 0.359f, 0);
+        star.transform.SetParent(dot.transform, false);
+        star.transform.localPosition = new Vector3(0, 0.359f, 0);
     }
 }
