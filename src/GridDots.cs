@@ -284,9 +284,7 @@ public class GridDots : MonoBehaviour
     {
         if (PlayerPrefs.GetInt(count) > 0)
         {
-            int j = 0;
-
-            j = ((PlayerPrefs.GetInt(count) - 1) * dots.Count);
+            int j = ((PlayerPrefs.GetInt(count) - 1) * dots.Count);
             for (int i = 0; i < dots.Count; i++)
             {
                 dots[i].dotType = undoGetter.fromDotType[j];
@@ -342,7 +340,7 @@ public class GridDots : MonoBehaviour
    /// </summary>
    void RemoveStars(Transform dotsTransform)
     {
-        if (dotsTransform.transform.childCount > 2)
+        if (dotsTransform.childCount > 2)
         {
             dotsTransform.GetComponent<Dot>().hasStars = false;
             Destroy(dotsTransform.GetChild(2).gameObject);
@@ -719,7 +717,7 @@ public class GridDots : MonoBehaviour
     void AnalyseBestType(DotType dt)
     {
         string dotStrType = dt.ToString();
-        int dotValType = int.Parse(dotStrType.Substring(3, dotStrType.ToString().Length - 3));
+        int dotValType = int.Parse(dotStrType.Substring(3, dotStrType.Length - 3));
 
         SaveValueForBest(dotValType);
 
@@ -914,7 +912,7 @@ public class GridDots : MonoBehaviour
     int CalculateDotValue(Dot DotTypeValue, int Times)
     {
         string strType = DotTypeValue.dotType.ToString();
-        int dotVal = int.Parse(strType.Substring(3, strType.ToString().Length - 3));
+        int dotVal = int.Parse(strType.Substring(3, strType.Length - 3));
         int convertVal = dotVal * Times;
         int f = 0;
         while (convertVal != 0)
@@ -967,7 +965,7 @@ public class GridDots : MonoBehaviour
     int DoubleUpDot(Dot DotValue)
     {
         string strDotType = DotValue.dotType.ToString();
-        int dotVal = int.Parse(strDotType.Substring(3, strDotType.ToString().Length - 3));
+        int dotVal = int.Parse(strDotType.Substring(3, strDotType.Length - 3));
         int convertVal = dotVal * 2;
         return convertVal;
     }
