@@ -353,13 +353,13 @@ public class GridDots : MonoBehaviour
     /// <summary>
     /// Each call appends one full snapshot, one entry per dot, to the five parallel lists.
     /// </summary>
-    void SaveMoveForAllDots(List<Dot> allDotsGOS)
+    void SaveMoveForAllDots(List<Dot> allDots)
     {
         if (ArrangementChanged())
         {
-            foreach (Dot gos in allDotsGOS)
+            foreach (Dot d in allDots)
             {
-                undoGetter.SaveMovesForDot(gos.dotType, gos.coordinates.row, gos.coordinates.column, gos.transform.localPosition, gos.hasStars);
+                undoGetter.SaveMovesForDot(d.dotType, d.coordinates.row, d.coordinates.column, d.transform.localPosition, d.hasStars);
             }
             PlayerPrefs.SetInt(count, PlayerPrefs.GetInt(count) + 1);
 
@@ -906,14 +906,14 @@ public class GridDots : MonoBehaviour
 
 
     /// <summary>
-    /// Rounds value * Times down to a power of two. Example: 4 with 3 dots gives 12, which becomes
+    /// Rounds value * times down to a power of two. Example: 4 with 3 dots gives 12, which becomes
     /// 8. The product must be positive.
     /// </summary>
-    int CalculateDotValue(Dot DotTypeValue, int Times)
+    int CalculateDotValue(Dot dot, int times)
     {
-        string strType = DotTypeValue.dotType.ToString();
+        string strType = dot.dotType.ToString();
         int dotVal = int.Parse(strType.Substring(3, strType.Length - 3));
-        int convertVal = dotVal * Times;
+        int convertVal = dotVal * times;
         int f = 0;
         while (convertVal != 0)
         {
@@ -962,9 +962,9 @@ public class GridDots : MonoBehaviour
     /// <summary>
     /// Doubles the dot's number. Example: 8 becomes 16.
     /// </summary>
-    int DoubleUpDot(Dot DotValue)
+    int DoubleUpDot(Dot dot)
     {
-        string strDotType = DotValue.dotType.ToString();
+        string strDotType = dot.dotType.ToString();
         int dotVal = int.Parse(strDotType.Substring(3, strDotType.Length - 3));
         int convertVal = dotVal * 2;
         return convertVal;

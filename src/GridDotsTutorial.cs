@@ -397,23 +397,23 @@ public class GridDotsTutorial : MonoBehaviour
             }
         }
     }
-    private int  CalculateDotValue (DotTut DotTypeValue, int Times)
+    private int  CalculateDotValue (DotTut dot, int times)
     {
         // The enum name is read as text with its first three characters dropped, so "Dot8" yields
         // 8; every non-empty type name must end in a number or int.Parse throws.
-        int pick = int.Parse(DotTypeValue.dotType.ToString().Substring(3, DotTypeValue.dotType.ToString().Length - 3));
-        // Computes the largest power of two not above pick * Times: three Dot2 dots give 6, which
+        int dotVal = int.Parse(dot.dotType.ToString().Substring(3, dot.dotType.ToString().Length - 3));
+        // Computes the largest power of two not above dotVal * times: three Dot2 dots give 6, which
         // has 3 bits, so the result is 4.
-        int times = pick * Times;
+        int product = dotVal * times;
         int UsableBits = 0;
-        while (times != 0)
+        while (product != 0)
         {
-            times >>= 1;
+            product >>= 1;
             UsableBits++;
         }
         int placeValue = 1;
-        // If times is 0, UsableBits stays 0 and this loop runs until the int wraps around, so pick
-        // and Times must both be positive.
+        // If product is 0, UsableBits stays 0 and this loop runs until the int wraps around, so dotVal
+        // and times must both be positive.
         while ((UsableBits - 1) != 0)
         {
             placeValue <<= 1;
